@@ -60,8 +60,9 @@ public class CameraFitTests
 	public void FitsTheDesignedResolution(CameraFit.resolutionTypes resolution, float boxWidth)
 	{
 		NewScene(resolution, CameraFit.bannerTypes.None, CameraFit.placementTypes.CenterMiddle, 1080, 1920, 480f);
-		new GameObject("CameraFit").AddComponent<BoxCollider2D>().offset = new Vector2(7f, 7f);
-		GameObject.Find("CameraFit").transform.position = new Vector3(2f, 3f, 0f);
+		GameObject cameraFitObject = new GameObject("CameraFit");
+		cameraFitObject.transform.position = new Vector3(2f, 3f, 0f);
+		cameraFitObject.AddComponent<BoxCollider2D>().offset = new Vector2(7f, 7f);
 		SceneManager.PlayFrame();
 
 		Near(new Vector2(boxWidth, 10f), Box().size);
