@@ -105,7 +105,7 @@ public class CameraFit : MonoBehaviour
 	
 	public Vector2 getPosition(GameObject obj) {
 		Vector2 returnValue = Vector2.zero;
-		returnValue = (Vector2) obj.transform.position;
+		returnValue = obj.transform.position;
 		return returnValue;
 	}
 	
@@ -144,7 +144,7 @@ public class CameraFit : MonoBehaviour
 			case bannerTypes.AdMob_Bottom:
 				// We are getting the height of Screen in density-independent pixels ( height in pixel / (DPI/160) )
 				
-				table_height = (float) Screen.height / (((float) Screen.dpi) / 160f);
+				table_height = Screen.height / (Screen.dpi / 160f);
 				
 				table_width = 0f;
 				
@@ -164,7 +164,7 @@ public class CameraFit : MonoBehaviour
 
 				// The dp banner height is converted back to pixels, so 50 dp at 480 dpi reserves
 				// 150 px of screen height. No width is reserved.
-				adSizePX = new Vector2(table_width, (table_height * (((float) Screen.dpi) / 160f)));
+				adSizePX = new Vector2(table_width, table_height * (Screen.dpi / 160f));
 				
 				break;
 		}
@@ -221,8 +221,8 @@ public class CameraFit : MonoBehaviour
 		float table_width = 0f, table_height = 0f;
 		
 		
-		screenWidth = (float) Screen.width;
-		screenHeight = (float) Screen.height;
+		screenWidth = Screen.width;
+		screenHeight = Screen.height;
 			 
 		resolutionRatioWidth = screenWidth / screenHeight;
 		
@@ -242,7 +242,7 @@ public class CameraFit : MonoBehaviour
 		Vector2 retNewOrtho = new Vector2(Camera.main.aspect, 1);
 		// Largest rectangle with the box's aspect that fits the screen left after the banner, in
 		// pixels. A box aspect of 0.5 on 1080x1770 free pixels gives 885x1770.
-		Vector2 retOrtho = (Vector2) (Mathf.Min(adSize.x/retNewOrtho.x, adSize.y/retNewOrtho.y) * retNewOrtho);
+		Vector2 retOrtho = Mathf.Min(adSize.x/retNewOrtho.x, adSize.y/retNewOrtho.y) * retNewOrtho;
 		
 		
 		
