@@ -96,17 +96,11 @@ public class CameraFit : MonoBehaviour
 	}
 	
 	public Vector2 getSize(GameObject obj) {
-		Vector2 returnValue = Vector2.zero;
-		BoxCollider2D boxCollider;
-		boxCollider = obj.GetComponent<BoxCollider2D>();
-		returnValue = boxCollider.size;
-		return returnValue;
+		return obj.GetComponent<BoxCollider2D>().size;
 	}
 	
 	public Vector2 getPosition(GameObject obj) {
-		Vector2 returnValue = Vector2.zero;
-		returnValue = obj.transform.position;
-		return returnValue;
+		return obj.transform.position;
 	}
 	
 	void Awake() {
@@ -216,15 +210,12 @@ public class CameraFit : MonoBehaviour
 	void Fit() {
 		
 		float screenWidth, screenHeight;
-		float resolutionRatioWidth;
 		float subscreensizeWidth, subscreensizeHeight;
 		float table_width = 0f, table_height = 0f;
 		
 		
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
-			 
-		resolutionRatioWidth = screenWidth / screenHeight;
 		
 		//////////////// Banner
 		
