@@ -384,12 +384,12 @@ public class CameraFit : MonoBehaviour
 			// inside the box even when no renderer is found.
 			Bounds totalBounds = new Bounds(_CameraFit.transform.position, Vector3.zero);
 			
-			Renderer[] bounds;
+			Renderer[] renderers;
 			
-			bounds = _CameraFit.GetComponentsInChildren<Renderer>();
+			renderers = _CameraFit.GetComponentsInChildren<Renderer>();
 			
 			// Increase box size depending on all renderers
-			foreach (Renderer render in bounds)
+			foreach (Renderer render in renderers)
 			{
 				totalBounds.Encapsulate(render.bounds);
 			}
